@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BikeFeatures : MonoBehaviour
+{
+    public Animator GapplerAnim;
+    public Collider GrapplerTrigger;
+    public GameObject GrapCamera;
+}
