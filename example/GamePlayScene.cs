@@ -85,15 +85,17 @@ public static class GamePlayScene
         game.view.level.level_no = PerLevel(i => new LevelPoints());
         for (int i = 0; i < LevelCount; i++)
         {
-            LevelWise levelWise = game.view.level.AllLevels[i].AddComponent<LevelWise>();
-            levelWise.Anim1 = Child(game.view.level.AllLevels[i], "Level" + i + "Anim1");
-            levelWise.Anim2 = Child(game.view.level.AllLevels[i], "Level" + i + "Anim2");
-            game.view.level.level_no[i].starting_point = Child(game.view.level.AllLevels[i], "Level" + i + "Start");
-            game.view.level.level_no[i].starting_point.transform.position = new Vector3(10 * i, 0, 0);
-            game.view.level.level_no[i].starting_point.transform.rotation = Quaternion.Euler(0, 90, 0);
-            game.view.level.level_no[i].destination_point = Enumerable.Range(0, 3).Select(d => Child(game.view.level.AllLevels[i], "Level" + i + "Destination" + d)).ToArray();
-            game.view.level.level_no[i].destination_point[1].SetActive(false);
-            game.view.level.level_no[i].destination_point[2].SetActive(false);
+            GameObject levelObject = game.view.level.AllLevels[i];
+            LevelPoints points = game.view.level.level_no[i];
+            LevelWise levelWise = levelObject.AddComponent<LevelWise>();
+            levelWise.Anim1 = Child(levelObject, "Level" + i + "Anim1");
+            levelWise.Anim2 = Child(levelObject, "Level" + i + "Anim2");
+            points.starting_point = Child(levelObject, "Level" + i + "Start");
+            points.starting_point.transform.position = new Vector3(10 * i, 0, 0);
+            points.starting_point.transform.rotation = Quaternion.Euler(0, 90, 0);
+            points.destination_point = Enumerable.Range(0, 3).Select(d => Child(levelObject, "Level" + i + "Destination" + d)).ToArray();
+            points.destination_point[1].SetActive(false);
+            points.destination_point[2].SetActive(false);
         }
 
         // The bike wakes once its fields are set, as it would in a loaded scene.
