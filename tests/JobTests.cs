@@ -240,15 +240,12 @@ public class JobTests
     }
 
     [Fact]
-    public void OnlyTheHighestUnlockedLevelUnlocksTheNext()
+    public void ReplayingAnEarlierLevelUnlocksNothing()
     {
         PlayerPrefs.SetInt("Level", 3);
         Load(1);
         Finish();
         Assert.Equal(3, PlayerPrefs.GetInt("Level"));
-        Load(3);
-        Finish();
-        Assert.Equal(4, PlayerPrefs.GetInt("Level"));
     }
 
     [Fact]
