@@ -359,9 +359,10 @@ namespace UnityEngine
                 if (saved == null)
                 {
                     saved = new Dictionary<string, object>();
-                    foreach (string[] line in File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split(' ')) : new string[0][])
+                    foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
                     {
-                        saved[line[1]] = line[0] == "int" ? int.Parse(line[2]) : (object)float.Parse(line[2], CultureInfo.InvariantCulture);
+                        string[] parts = line.Split(' ');
+                        saved[parts[1]] = parts[0] == "int" ? int.Parse(parts[2]) : (object)float.Parse(parts[2], CultureInfo.InvariantCulture);
                     }
                 }
                 return saved;
