@@ -52,13 +52,11 @@ public class LevelModel
     public Animator FadeInAndOut;
     public float FadeInOutTime;
 
-    [Space(5)]
     public bool isDisplayBox;
     public bool isBoxDelay;
     public float HintBoxDelayTime;
     public float HintBoxDisplayTime;
 
-    [Space(5)]
     public bool isActivationDeactivationDelay;
     public float ActivationDeactivationDelayTime;
     public bool is1stDestinationActivation;
@@ -74,7 +72,6 @@ public class LevelModel
     public bool isLevelEndDeactivation;
     public GameObject[] LevelEndDeactivation;
 
-    [Space(5)]
     public bool isLevelEndTime;
     public float EndTime;
     public bool isGameOverDelay;
@@ -106,7 +103,6 @@ public class SoundsModel
     public AudioSource OtherSource1;
     public AudioSource OtherSource2;
 
-    [Space(5)]
     public AudioClip ObjectiveMenu;
     public AudioClip GamePlay;
     public AudioClip PauseMenu;
