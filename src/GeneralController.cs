@@ -119,6 +119,7 @@ public class GeneralController : GameElements
         }
         else
         {
+            CancelInvoke("DeactivateRenderCam");
             OpenCloseGappler(true);
             game.model.general.isGapplerOpen = true;
             game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<BikeFeatures>().GrapplerTrigger.enabled = true;

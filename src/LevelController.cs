@@ -153,9 +153,6 @@ public class LevelController : GameElements
         if (game.model.level.isFadeOutEffect)
         {
             Invoke("FadeInOutFalse", game.model.level.FadeInOutTime);
-            // This runs right after the isAgain flag was set in SecondDestination, so the fade
-            // animator sees it only briefly.
-            game.model.level.FadeInAndOut.SetBool("isAgain", false);
         }
 
         if (game.model.level.isActivationDeactivationDelay)
@@ -218,8 +215,9 @@ public class LevelController : GameElements
     void DisplayBox()
     {
         game.model.hints.HintBox.SetActive(true);
-        // The hint box hides itself after HintBoxDisplayTime; a second call before then queues
-        // another hide.
+        // The hint box hides itself after HintBoxDisplayTime; a second call before then restarts
+        // the wait.
+        CancelInvoke("WaitForHintShow");
         Invoke("WaitForHintShow", game.model.level.HintBoxDisplayTime);
     }
 

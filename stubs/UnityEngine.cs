@@ -164,6 +164,11 @@ namespace UnityEngine
             scheduled.RemoveAll(s => s.owner == this && s.methodName != null);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            scheduled.RemoveAll(s => s.owner == this && s.methodName == methodName);
+        }
+
         public void StartCoroutine(IEnumerator routine)
         {
             Resume(new Scheduled { owner = this, routine = routine });

@@ -371,6 +371,13 @@ public class JobTests
         GamePlayScene.Wait(0.2f);
         Assert.False(features.GrapCamera.activeSelf);
         Assert.False(general.GrapCameraImage.activeSelf);
+        generalController.toggleGappler();
+        generalController.toggleGappler();
+        GamePlayScene.Wait(1);
+        generalController.toggleGappler();
+        GamePlayScene.Wait(1);
+        Assert.True(features.GrapCamera.activeSelf);
+        Assert.True(general.GrapCameraImage.activeSelf);
     }
 
     [Fact]
