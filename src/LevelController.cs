@@ -152,6 +152,7 @@ public class LevelController : GameElements
         }
         if (game.model.level.isFadeOutEffect)
         {
+            CancelInvoke("FadeInOutFalse");
             Invoke("FadeInOutFalse", game.model.level.FadeInOutTime);
         }
 
