@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using EVP;
 
 /// <summary>
 /// Drives level flow for the gameplay scene: panel switching, pause and resume, timer restart after
@@ -100,7 +99,7 @@ public class GeneralController : GameElements
     {
     }
 
-    void OpenCloseGappler(bool val)
+    void OpenCloseGrappler(bool val)
     {
         game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<BikeFeatures>().GapplerAnim.SetBool("Open", val);
     }
@@ -112,7 +111,7 @@ public class GeneralController : GameElements
         // 1.5 seconds, leaving the close animation visible.
         if (game.model.general.isGapplerOpen)
         {
-            OpenCloseGappler(false);
+            OpenCloseGrappler(false);
             game.model.general.isGapplerOpen = false;
             game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<BikeFeatures>().GrapplerTrigger.enabled = false;
             Invoke("DeactivateRenderCam", 1.5f);
@@ -120,7 +119,7 @@ public class GeneralController : GameElements
         else
         {
             CancelInvoke("DeactivateRenderCam");
-            OpenCloseGappler(true);
+            OpenCloseGrappler(true);
             game.model.general.isGapplerOpen = true;
             game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<BikeFeatures>().GrapplerTrigger.enabled = true;
             ActivateDeactivateGrapCam(true);
@@ -148,10 +147,10 @@ public class GeneralController : GameElements
     public void InteractableFalse(Button btn)
     {
         btn.interactable = false;
-        StartCoroutine(Interactabletrue(btn, 1.5f));
+        StartCoroutine(InteractableTrue(btn, 1.5f));
     }
 
-    IEnumerator Interactabletrue(Button btn, float timeDelay)
+    IEnumerator InteractableTrue(Button btn, float timeDelay)
     {
         // WaitForSeconds uses scaled time, so at timeScale 0 the button stays locked until time
         // runs again.
@@ -180,7 +179,6 @@ public class GeneralController : GameElements
         activatingPanels(7);
         Time.timeScale = 0;
         game.model.general.objText.text = game.model.general.objectives[game.model.general.selected_level];
-        PlayerPrefs.SetInt("FirstCycle", 1);
         PlayerPrefs.SetInt("FirstCycle", 1);
         game.controller.sound.ObjectiveMenu();
 
@@ -350,7 +348,6 @@ public class GeneralController : GameElements
         if (!game.model.general.isGameOver)
         {
             activatingPanels(6);
-            #region Methods
 
             int currentMedal = game.model.general.timer.currentMedals;
             // Time is floored to whole seconds before saving, so 42.9 s is stored as 42.
@@ -358,8 +355,6 @@ public class GeneralController : GameElements
 
             SetMedals(game.model.general.selected_level, currentMedal);
             SetBestTime(game.model.general.selected_level, currentTime);
-
-            #endregion
 
             // Clears the timer's complete flag, since the finish has now been handled.
             game.model.general.timer.isComplete = false;
@@ -506,9 +501,8 @@ public class GeneralController : GameElements
 
         for (int s = 0; s < game.model.general.steeringControls.Length; s++)
         {
-            // Reads back the value just saved, so this matches val. steeringControls,
-            // pressedSprites and GamePlaySteers must share the same indices.
-            if (s == PlayerPrefs.GetInt("Steer"))
+            // steeringControls, pressedSprites and GamePlaySteers must share the same indices.
+            if (s == val)
             {
                 game.model.general.steeringControls[s].GetComponent<Image>().sprite = game.model.general.pressedSprites[s];
                 game.model.general.GamePlaySteers[s].SetActive(true);
