@@ -8,7 +8,6 @@ public class LevelController : GameElements
 {
 
     public int currentDestination;
-    bool isControlSwitch;
 
     private void OnEnable()
     {
@@ -45,11 +44,11 @@ public class LevelController : GameElements
 
     public void SetTheActiveLevelStartingPosition()
     {
-        game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<Transform>().
-            position = game.view.level.level_no[game.model.general.selected_level].starting_point.GetComponent<Transform>().position;
+        game.model.general.player_vehicles[game.model.general.selected_vehicle].transform.position =
+            game.view.level.level_no[game.model.general.selected_level].starting_point.transform.position;
 
-        game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<Transform>().
-            rotation = game.view.level.level_no[game.model.general.selected_level].starting_point.GetComponent<Transform>().rotation;
+        game.model.general.player_vehicles[game.model.general.selected_vehicle].transform.rotation =
+            game.view.level.level_no[game.model.general.selected_level].starting_point.transform.rotation;
     }
 
 
@@ -64,8 +63,7 @@ public class LevelController : GameElements
         }
         else
         {
-            game.view.level.level_no[game.model.general.selected_level].destination_point[currentDestination].
-                    SetActive(true);
+            game.view.level.level_no[game.model.general.selected_level].destination_point[currentDestination].SetActive(true);
 
 
             //For mission changes or anything special for missions.
@@ -93,7 +91,7 @@ public class LevelController : GameElements
             // FadeInOutFalse turns the fade off later, after FadeInOutTime.
             game.model.level.FadeInAndOut.SetBool("isAgain", true);
         }
-        PerformChangesBackStage();
+        PerformFirstDestinationChanges();
     }
 
     void SecondDestination()
@@ -104,10 +102,10 @@ public class LevelController : GameElements
             game.model.level.FadeInAndOut.enabled = true;
             game.model.level.FadeInAndOut.SetBool("isAgain", true);
         }
-        PerformChangesBackStage1();
+        PerformSecondDestinationChanges();
     }
 
-    void PerformChangesBackStage()
+    void PerformFirstDestinationChanges()
     {
         if (game.model.level.isDisplayBox)
         {
@@ -128,15 +126,15 @@ public class LevelController : GameElements
 
         if (game.model.level.isActivationDeactivationDelay)
         {
-            Invoke("ActivationDeactivation", game.model.level.ActivationDeactivationDelayTime);
+            Invoke("FirstDestinationActivationDeactivation", game.model.level.ActivationDeactivationDelayTime);
         }
         else
         {
-            ActivationDeactivation();
+            FirstDestinationActivationDeactivation();
         }
     }
 
-    void PerformChangesBackStage1()
+    void PerformSecondDestinationChanges()
     {
         if (game.model.level.isDisplayBox)
         {
@@ -158,15 +156,15 @@ public class LevelController : GameElements
 
         if (game.model.level.isActivationDeactivationDelay)
         {
-            Invoke("ActivationDeactivation1", game.model.level.ActivationDeactivationDelayTime);
+            Invoke("SecondDestinationActivationDeactivation", game.model.level.ActivationDeactivationDelayTime);
         }
         else
         {
-            ActivationDeactivation1();
+            SecondDestinationActivationDeactivation();
         }
     }
 
-    void ActivationDeactivation()
+    void FirstDestinationActivationDeactivation()
     {
         if (game.model.level.is1stDestinationActivation)
         {
@@ -187,7 +185,7 @@ public class LevelController : GameElements
         }
     }
 
-    void ActivationDeactivation1()
+    void SecondDestinationActivationDeactivation()
     {
         if (game.model.level.is2ndDestinationActivation)
         {
@@ -218,11 +216,11 @@ public class LevelController : GameElements
         game.model.hints.HintBox.SetActive(true);
         // The hint box hides itself after HintBoxDisplayTime; a second call before then restarts
         // the wait.
-        CancelInvoke("WaitForHintShow");
-        Invoke("WaitForHintShow", game.model.level.HintBoxDisplayTime);
+        CancelInvoke("HideHintBox");
+        Invoke("HideHintBox", game.model.level.HintBoxDisplayTime);
     }
 
-    void WaitForHintShow()
+    void HideHintBox()
     {
         game.model.hints.HintBox.SetActive(false);
     }
