@@ -31,7 +31,7 @@ public class SoundController : GameElements {
 
         // Also mutes every audio source on the active bike and turns off its PoliceLights
         // component; the bike must have that component.
-        muteplayerMusicSetting();
+        MutePlayer();
     }
 
     public void GamePlay()
@@ -47,7 +47,7 @@ public class SoundController : GameElements {
 
         game.model.sounds.ButtonSource.Stop();
 
-        unmuteplayerMusicSetting();
+        UnmutePlayer();
     }
 
     public void ObjectiveMenu()
@@ -63,7 +63,7 @@ public class SoundController : GameElements {
 
         game.model.sounds.ButtonSource.Stop();
 
-        muteplayerMusicSetting();
+        MutePlayer();
     }
 
     public void ButtonClick()
@@ -72,7 +72,7 @@ public class SoundController : GameElements {
         game.model.sounds.ButtonSource.PlayOneShot(game.model.sounds.ButtonSource.clip);
     }
 
-    void playerMusicSetting(float _val)
+    void SetPlayerVolume(float volume)
     {
         // Looks up the sources every call, so this follows whichever bike is currently selected.
         audio_source = game.model.general.player_vehicles[
@@ -80,11 +80,11 @@ public class SoundController : GameElements {
 
         for (int i = 0; i < audio_source.Length; i++)
         {
-            audio_source[i].volume = _val;
+            audio_source[i].volume = volume;
         }
     }
 
-    void muteplayerMusicSetting()
+    void MutePlayer()
     {
         audio_source = game.model.general.player_vehicles[
                 game.model.general.selected_vehicle].GetComponentsInChildren<AudioSource>();
@@ -96,7 +96,7 @@ public class SoundController : GameElements {
         game.model.general.player_vehicles[game.model.general.selected_vehicle].GetComponent<PoliceLights>().enabled = false;
     }
 
-    void unmuteplayerMusicSetting()
+    void UnmutePlayer()
     {
         audio_source = game.model.general.player_vehicles[
                 game.model.general.selected_vehicle].GetComponentsInChildren<AudioSource>();
@@ -121,7 +121,7 @@ public class SoundController : GameElements {
 
         game.model.sounds.ButtonSource.Stop();
 
-        muteplayerMusicSetting();
+        MutePlayer();
     }
 
     public void LevelFail()
@@ -137,7 +137,7 @@ public class SoundController : GameElements {
 
         game.model.sounds.ButtonSource.Stop();
 
-        muteplayerMusicSetting();
+        MutePlayer();
     }
 
     public void OtherSource1()
@@ -185,7 +185,7 @@ public class SoundController : GameElements {
             game.model.sounds.ButtonSource.volume = PlayerPrefs.GetFloat("SoundVolume");
             game.model.sounds.OtherSource1.volume = PlayerPrefs.GetFloat("SoundVolume");
             game.model.sounds.OtherSource2.volume = PlayerPrefs.GetFloat("SoundVolume");
-            playerMusicSetting(PlayerPrefs.GetFloat("SoundVolume"));
+            SetPlayerVolume(PlayerPrefs.GetFloat("SoundVolume"));
         }
         else
         {
@@ -195,7 +195,7 @@ public class SoundController : GameElements {
             game.model.sounds.ButtonSource.volume = 0.5f;
             game.model.sounds.OtherSource1.volume = 0.5f;
             game.model.sounds.OtherSource2.volume = 0.5f;
-            playerMusicSetting(0.5f);
+            SetPlayerVolume(0.5f);
         }
     }
 
