@@ -10,7 +10,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test for each job of ../shared/JOBS.md, then the rules they rest on, each played through
+/// One test for each job that the scripts do, then the rules they rest on, each played through
 /// the example's GamePlay scene from nothing.
 /// </summary>
 public class JobTests
